@@ -44,6 +44,10 @@ namespace GPUTemp
 			{
 				clock.Interval = GPUTempConfig.UpdateInterval;
 			}
+			if (mainform != null)
+			{
+				mainform.TopMost = GPUTempConfig.TopMost;
+			}
 			updateTrayIcons();
 		}
 
@@ -89,7 +93,7 @@ namespace GPUTemp
 				gpuTrayIcon.BalloonTipIcon = ToolTipIcon.Info;
 				gpuTrayIcon.ContextMenuStrip = menu;
 				gpuTrayIcon.ContextMenuStrip.TopLevel = true;
-				gpuTrayIcon.Click += new EventHandler(trayIcon_Click);
+				gpuTrayIcon.MouseClick += new MouseEventHandler(trayIcon_Click);
 
 				// Add to list
 				gpuTrayIconList.Add(gpuTrayIcon);
@@ -232,6 +236,7 @@ namespace GPUTemp
 			{
 				mainform = new MainWindow(ref gpuList);
 				mainform.TopMost = GPUTempConfig.TopMost;
+				mainform.FormClosed += new FormClosedEventHandler(mainform_FormClosed);
 				mainform.Show();
 				updateTrayIcons();
 			}
@@ -253,6 +258,7 @@ namespace GPUTemp
 		private void ShowAbout(object sender, System.EventArgs e)
 		{
 			aboutForm = new About();
+			aboutForm.FormClosed += new FormClosedEventHandler(aboutForm_FormClosed);
 			aboutForm.Show();
 		}
 
