@@ -13,7 +13,7 @@ namespace GPUTemp
         {
             InitializeComponent();
             this.gpuList = gpuList;
-            digits = new CDigits(1050, Color.Lime, Color.FromArgb(40, 40, 40));
+            digits = new CDigits(1050, Color.Lime, Color.FromArgb(120, 120, 120));
             ClientSize = new Size(ClientSize.Width, 8 + 64 * gpuList.cardList.Count);
             clock.Interval = GPUTempConfig.UpdateInterval;
             clock.Start();
