@@ -71,6 +71,7 @@ namespace GPUTempTests
             {
                 MenuItem("Exit").PerformClick();
             }
+            // Exit's Application.Exit leaves a quit message that would end the next test's first message box
             Application.DoEvents();
             File.Delete(gpuFile);
         }
