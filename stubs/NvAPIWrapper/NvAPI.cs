@@ -44,7 +44,8 @@ namespace NvAPIWrapper
         public static List<uint> WF_NvAPI_EnumPhysicalGPUs()
         {
             List<uint> gpus = new List<uint>();
-            for (uint gpu = 1; gpu <= Cards().Count; gpu++)
+            int count = WF_NvAPI_GetGPUCount();
+            for (uint gpu = 1; gpu <= count; gpu++)
             {
                 gpus.Add(gpu);
             }
