@@ -211,7 +211,7 @@ namespace GPUTemp
                             " (" + gpu.ToString("X") + ") -> Temp: " +
                             temps[0] + ", Max Temp: " +
                             temps[1];
-                MessageBox.Show(str);
+                System.Diagnostics.Debug.WriteLine(str);
             }
 
             DISPLAY_DEVICE displayDevice = new DISPLAY_DEVICE();

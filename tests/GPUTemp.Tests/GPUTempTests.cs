@@ -81,7 +81,7 @@ namespace GPUTempTests
         {
             Start("GeForce GTX 1080;54;97;31", "GeForce RTX 3060;71;93;29");
 
-            Assert.Equal(2, messageBoxes);
+            Assert.Equal(0, messageBoxes);
             Assert.Equal(new[] { "GeForce GTX 1080", "GeForce RTX 3060" },
                 Icons.Select(i => i.ContextMenuStrip.Items[0].Text));
             Assert.All(Icons, i => Assert.True(i.Visible));
