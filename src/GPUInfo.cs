@@ -246,6 +246,10 @@ namespace GPUTemp
                     cardList[i] = c;
                     c = null;
                 }
+                catch (DllNotFoundException)
+                {
+                    throw;
+                }
                 catch
                 {
                 }

@@ -128,6 +128,7 @@ namespace GPUTemp
 			}
 			catch
 			{
+				clock.Stop();
 				MessageBox.Show("The library 'nvcpl.dll' was not found.\n\nIf you have a nVidia card, you MUST install the nVidia drivers for your card.\nThe drivers can be obtained at: www.nvidia.com ");
 			}
 
