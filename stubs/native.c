@@ -1,7 +1,9 @@
-/* Stand-in for the Windows libraries that GPUInfo.cs calls and Linux lacks, built into
- * libuser32.so (EnumDisplayDevices of user32.dll) and libnvcpl.so (NvCplGetThermalSettings
- * of nvcpl.dll). The cards are the lines of the plain text file named by the environment
- * variable GPUTEMP_STUB_GPUS, one card a line "name;core;max;ambient", read afresh at every call. */
+/* Stand-in for the Windows libraries that GPUInfo.cs and GPUTemp.cs call and Linux lacks, built
+ * into libuser32.so (EnumDisplayDevices and DestroyIcon of user32.dll) and libnvcpl.so
+ * (NvCplGetThermalSettings of nvcpl.dll). The cards are the lines of the plain text file named
+ * by the environment variable GPUTEMP_STUB_GPUS, one card a line "name;core;max;ambient", read
+ * afresh at every call. */
+#include <dlfcn.h>
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
@@ -46,6 +48,13 @@ int EnumDisplayDevices(const char *device, unsigned int devNum, DISPLAY_DEVICE *
     snprintf(dd->DeviceString, sizeof dd->DeviceString, "%s", name);
     dd->StateFlags = DISPLAY_DEVICE_ATTACHED_TO_DESKTOP;
     return 1;
+}
+
+/* Under Mono an icon handle from Bitmap.GetHicon is a libgdiplus image. */
+int DestroyIcon(void *icon)
+{
+    int (*dispose)(void *) = (int (*)(void *))dlsym(dlopen("libgdiplus.so.0", RTLD_LAZY), "GdipDisposeImage");
+    return dispose && dispose(icon) == 0;
 }
 
 int NvCplGetThermalSettings(int windowsMonitor, int *coreTemp, int *ambientTemp, int *upperLimit)

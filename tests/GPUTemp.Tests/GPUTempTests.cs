@@ -96,9 +96,11 @@ namespace GPUTempTests
             Assert.Equal(Color.GreenYellow.ToArgb(), Icons[0].Icon.ToBitmap().GetPixel(8, 0).ToArgb());
             Assert.Equal(Color.Red.ToArgb(), Icons[1].Icon.ToBitmap().GetPixel(8, 0).ToArgb());
             Assert.Equal(Color.SteelBlue.ToArgb(), Icons[2].Icon.ToBitmap().GetPixel(8, 0).ToArgb());
+            Icon drawn = Icons[0].Icon;
 
             File.WriteAllLines(gpuFile, new[] { "GTX 1080;66;97;31", "RTX 3060;99;90;29", "GT 710;40;0;25" });
             Pump(() => Icons[0].Text == "Card: GTX 1080\nTemperature: 66\nMax Temp: 97");
+            Assert.Throws<ObjectDisposedException>(() => drawn.ToBitmap());
         }
 
         [Fact]

@@ -22,6 +22,9 @@ namespace GPUTemp
 		private Image imgOn = Properties.Resources.on;
 		private Image imgOff = Properties.Resources.off;
 
+		[DllImport("user32.dll")]
+		private static extern bool DestroyIcon(IntPtr handle);
+
 		public GPUTemp()
 		{
 			gpuList = new GPUInfo();
@@ -174,7 +177,9 @@ namespace GPUTemp
 						g.DrawString(card.CoreTemp + "", myFont, myBrush, p);
 
 						IntPtr Hicon = bmp.GetHicon();
-						trayIcon.Icon = System.Drawing.Icon.FromHandle(Hicon);
+						Icon oldIcon = trayIcon.Icon;
+						trayIcon.Icon = (Icon)System.Drawing.Icon.FromHandle(Hicon).Clone();
+						DestroyIcon(Hicon);
 						trayIcon.Text = "Card: " + card.CardName +
 							"\nTemperature: " + card.CoreTemp +
 							"\nMax Temp: " + card.MaxTemp;
@@ -184,6 +189,7 @@ namespace GPUTemp
 						myFont.Dispose();
 						bmp.Dispose();
 						g.Dispose();
+						oldIcon.Dispose();
 
 					}
 				}
