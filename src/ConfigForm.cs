@@ -14,7 +14,7 @@ namespace GPUTemp
         {
             InitializeComponent();
             intervalValue = GPUTempConfig.UpdateInterval;
-            nudIntervalValue.Value = (decimal)intervalValue;
+            nudIntervalValue.Value = intervalValue;
             alwaysOnTop = GPUTempConfig.TopMost;
             setAlwaysOnTopImage();
             CancelButton = cmdCancel;

@@ -196,7 +196,6 @@ namespace GPUTemp
 
         public GPUInfo()
         {
-            NvAPIWrapper.NvAPI nvapi = new NvAPIWrapper.NvAPI();
             NvAPI.WF_NvAPI_Init();
             NvAPI.WF_NvAPI_GetGPUCount();
             List<uint> gpus = NvAPI.WF_NvAPI_EnumPhysicalGPUs();
@@ -204,8 +203,7 @@ namespace GPUTemp
             foreach (UInt32 gpu in gpus)
             {
                 string name = NvAPI.WF_NvAPI_GetGpuName(gpu);
-                List<int> tempList = NvAPI.WF_NvAPI_GetGpuTemp(gpu);
-                int[] temps = tempList.ToArray();
+                List<int> temps = NvAPI.WF_NvAPI_GetGpuTemp(gpu);
 
                 string str = "Card Name: " + name +
                             " (" + gpu.ToString("X") + ") -> Temp: " +

@@ -149,7 +149,7 @@ namespace GPUTemp
 				int cIndex = 0;
 				if (card.MaxTemp > 0)
 				{
-					cIndex = (int)Math.Floor((float)(card.CoreTemp * nColorLevels / card.MaxTemp));
+					cIndex = card.CoreTemp * nColorLevels / card.MaxTemp;
 				}
 				else
 				{
@@ -172,13 +172,13 @@ namespace GPUTemp
 						Graphics g = Graphics.FromImage(bmp);
 						g.DrawLine(myColor, 0, 15, 15, 15);
 						g.DrawLine(myColor, 0, 0, 15, 0);
-						PointF p = new PointF((card.CoreTemp > 99) ? -3 : -1 - 0, 1 - 0);
+						PointF p = new PointF((card.CoreTemp > 99) ? -3 : -1, 1);
 
 						g.DrawString(card.CoreTemp + "", myFont, myBrush, p);
 
 						IntPtr Hicon = bmp.GetHicon();
 						Icon oldIcon = trayIcon.Icon;
-						trayIcon.Icon = (Icon)System.Drawing.Icon.FromHandle(Hicon).Clone();
+						trayIcon.Icon = (Icon)Icon.FromHandle(Hicon).Clone();
 						DestroyIcon(Hicon);
 						trayIcon.Text = "Card: " + card.CardName +
 							"\nTemperature: " + card.CoreTemp +
