@@ -67,8 +67,8 @@ namespace GPUTemp
         private void DrawDigit(Graphics g, int number, PointF position, bool dp, float height)
         {
             float width = 10.0f * height / 13.0f;
-            Pen drLineColor = new Pen(outline);
-            Pen drDigitVBGColor = new Pen(line);
+            Pen drOutlineColor = new Pen(outline);
+            Pen drLineColor = new Pen(line);
 
             //a
             PointF[] pointsA = {
@@ -122,23 +122,23 @@ namespace GPUTemp
                           new PointF(position.X + GetX(2.9f, width), position.Y + GetY(7.5f, height)),
                           new PointF(position.X + GetX(2.0f, width), position.Y + GetY(7.0f, height))};
 
-            g.FillPolygon(drLineColor.Brush, pointsA);
-            g.FillPolygon(drLineColor.Brush, pointsB);
-            g.FillPolygon(drLineColor.Brush, pointsC);
-            g.FillPolygon(drLineColor.Brush, pointsD);
-            g.FillPolygon(drLineColor.Brush, pointsE);
-            g.FillPolygon(drLineColor.Brush, pointsF);
-            g.FillPolygon(drLineColor.Brush, pointsG);
+            g.FillPolygon(drOutlineColor.Brush, pointsA);
+            g.FillPolygon(drOutlineColor.Brush, pointsB);
+            g.FillPolygon(drOutlineColor.Brush, pointsC);
+            g.FillPolygon(drOutlineColor.Brush, pointsD);
+            g.FillPolygon(drOutlineColor.Brush, pointsE);
+            g.FillPolygon(drOutlineColor.Brush, pointsF);
+            g.FillPolygon(drOutlineColor.Brush, pointsG);
 
-            if (IsNumberAvailable(number, 0, 2, 3, 5, 6, 7, 8, 9)) g.FillPolygon(drDigitVBGColor.Brush, pointsA);
-            if (IsNumberAvailable(number, 0, 1, 2, 3, 4, 7, 8, 9)) g.FillPolygon(drDigitVBGColor.Brush, pointsB);
-            if (IsNumberAvailable(number, 0, 1, 3, 4, 5, 6, 7, 8, 9)) g.FillPolygon(drDigitVBGColor.Brush, pointsC);
-            if (IsNumberAvailable(number, 0, 2, 3, 5, 6, 8, 9)) g.FillPolygon(drDigitVBGColor.Brush, pointsD);
-            if (IsNumberAvailable(number, 0, 2, 6, 8)) g.FillPolygon(drDigitVBGColor.Brush, pointsE);
-            if (IsNumberAvailable(number, 0, 4, 5, 6, 7, 8, 9)) g.FillPolygon(drDigitVBGColor.Brush, pointsF);
-            if (IsNumberAvailable(number, 2, 3, 4, 5, 6, 8, 9, -1)) g.FillPolygon(drDigitVBGColor.Brush, pointsG);
+            if (IsNumberAvailable(number, 0, 2, 3, 5, 6, 7, 8, 9)) g.FillPolygon(drLineColor.Brush, pointsA);
+            if (IsNumberAvailable(number, 0, 1, 2, 3, 4, 7, 8, 9)) g.FillPolygon(drLineColor.Brush, pointsB);
+            if (IsNumberAvailable(number, 0, 1, 3, 4, 5, 6, 7, 8, 9)) g.FillPolygon(drLineColor.Brush, pointsC);
+            if (IsNumberAvailable(number, 0, 2, 3, 5, 6, 8, 9)) g.FillPolygon(drLineColor.Brush, pointsD);
+            if (IsNumberAvailable(number, 0, 2, 6, 8)) g.FillPolygon(drLineColor.Brush, pointsE);
+            if (IsNumberAvailable(number, 0, 4, 5, 6, 7, 8, 9)) g.FillPolygon(drLineColor.Brush, pointsF);
+            if (IsNumberAvailable(number, 2, 3, 4, 5, 6, 8, 9, -1)) g.FillPolygon(drLineColor.Brush, pointsG);
 
-            if (dp) g.FillEllipse(drDigitVBGColor.Brush, new RectangleF(position.X + GetX(10f, width), position.Y + GetY(12f, height), width / 7f, width / 7f));
+            if (dp) g.FillEllipse(drLineColor.Brush, new RectangleF(position.X + GetX(10f, width), position.Y + GetY(12f, height), width / 7f, width / 7f));
         }       
 
         private float GetX(float x, float width)
@@ -165,7 +165,6 @@ namespace GPUTemp
 
     public class GPUInfo
     {
-        // Fields
         public const uint DISPLAY_DEVICE_ATTACHED_TO_DESKTOP = 1;
         public const uint DISPLAY_DEVICE_MULTI_DRIVER = 2;
         public const uint DISPLAY_DEVICE_PRIMARY_DEVICE = 4;

@@ -164,27 +164,27 @@ namespace GPUTemp
 				{
 					if (trayIcon.Icon != null)
 					{
-						Pen myColor = new Pen(color);
+						Pen myPen = new Pen(color);
 						SolidBrush myBrush = new SolidBrush(color);
 						Font myFont = new Font("Tahoma", 8);
 
 						Bitmap bmp = new Bitmap(16, 16);
 						Graphics g = Graphics.FromImage(bmp);
-						g.DrawLine(myColor, 0, 15, 15, 15);
-						g.DrawLine(myColor, 0, 0, 15, 0);
+						g.DrawLine(myPen, 0, 15, 15, 15);
+						g.DrawLine(myPen, 0, 0, 15, 0);
 						PointF p = new PointF((card.CoreTemp > 99) ? -3 : -1, 1);
 
 						g.DrawString(card.CoreTemp + "", myFont, myBrush, p);
 
-						IntPtr Hicon = bmp.GetHicon();
+						IntPtr hIcon = bmp.GetHicon();
 						Icon oldIcon = trayIcon.Icon;
-						trayIcon.Icon = (Icon)Icon.FromHandle(Hicon).Clone();
-						DestroyIcon(Hicon);
+						trayIcon.Icon = (Icon)Icon.FromHandle(hIcon).Clone();
+						DestroyIcon(hIcon);
 						trayIcon.Text = "Card: " + card.CardName +
 							"\nTemperature: " + card.CoreTemp +
 							"\nMax Temp: " + card.MaxTemp;
 
-						myColor.Dispose();
+						myPen.Dispose();
 						myBrush.Dispose();
 						myFont.Dispose();
 						bmp.Dispose();
